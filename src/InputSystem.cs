@@ -70,9 +70,9 @@ public class InputSystem : MonoBehaviour
             if (turnmanager.step <= 3) // select a tile to place a figure
             {
                 if (
-                    name != "Gebirge"
-                    && name != "Wasser"
-                    && name != "Haupthaus"
+                    f.GetComponent<FieldAttributes>().name != "Gebirge"
+                    && f.GetComponent<FieldAttributes>().name != "Wasser"
+                    && f.GetComponent<FieldAttributes>().name != "Haupthaus"
                 ) // only place figure on normal fields
                 {
                     // Step n highlights button n + 1.
