@@ -28,7 +28,7 @@ public class ActionButtonScript : MonoBehaviour
 
     /// <summary>
     /// The first press during the player's turn enters targeting mode and starts the ability; any
-    /// press while step is nonzero cancels targeting and sets input callback 1 instead. Requires a
+    /// press while step is nonzero cancels targeting and clears the input callback. Requires a
     /// selected object, which must be a player figure.
     /// </summary>
     public void exeability(){
@@ -39,7 +39,7 @@ public class ActionButtonScript : MonoBehaviour
                 figureactions.startability(figureactions.selectedObject,abilitytype);
             }else{
                 turnmanager.step = 0;
-                inputsystem.functiontocallback = 1;
+                inputsystem.functiontocallback = (int)Callback.Nothing;
                 turnmanager.actiondisplay.text = "Stop all enemies";
             }
         }else{

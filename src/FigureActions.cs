@@ -988,6 +988,8 @@ public class FigureActions : MonoBehaviour
                 // Once [1] is set, move and startability both refuse this figure for the rest of
                 // the turn.
                 fprops.actionsdone[1] = true;
+                if (turnmanager.turn) // the ability was used, so the hint above is not left
+                    turnmanager.actiondisplay.text = "Stop all enemies"; // reset hint display
             }
         }
         // Runs after every attempt, including the not-enough-energy and invalid-tile paths. On the
@@ -995,7 +997,6 @@ public class FigureActions : MonoBehaviour
         // startability.
         if (turnmanager.turn) // finish the step, only for players
         {
-            turnmanager.actiondisplay.text = "Stop all enemies"; // reset hint display
             turnmanager.step = (int)Steps.Move; // rest step
         }
     }
