@@ -133,22 +133,26 @@ public static class Game
         Console.WriteLine("info: " + Text("InfoText"));
     }
 
-    private static bool OnBoard(int[] cell)
+    // the object's cell, or null off the board
+    private static int[] BoardCell(GameObject g)
     {
-        return cell[0] >= 0 && cell[0] < 9 && cell[1] >= 0 && cell[1] < 9;
+        int[] cell = Cell(g);
+        return cell[0] >= 0 && cell[0] < 9 && cell[1] >= 0 && cell[1] < 9 ? cell : null;
     }
 
     // the cell of a shown symbol, else "-"
     private static string Where(GameObject g)
     {
-        return g != null && OnBoard(Cell(g)) ? string.Join(" ", Cell(g)) : "-";
+        int[] cell = g == null ? null : BoardCell(g);
+        return cell != null ? string.Join(" ", cell) : "-";
     }
 
     private static void Put(char[,] board, GameObject g, char c)
     {
-        if (OnBoard(Cell(g)))
+        int[] cell = BoardCell(g);
+        if (cell != null)
         {
-            board[Cell(g)[0], Cell(g)[1]] = c;
+            board[cell[0], cell[1]] = c;
         }
     }
 

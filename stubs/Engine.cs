@@ -35,16 +35,11 @@ namespace UnityEngine
             building = true;
             scenes[index]();
             building = false;
-            MonoBehaviour[] all = Object.FindObjectsOfType<MonoBehaviour>();
-            foreach (MonoBehaviour b in all)
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 Send(b, "Awake");
             }
-            foreach (MonoBehaviour b in all)
-            {
-                b.started = true;
-                Send(b, "Start");
-            }
+            StartNew();
         }
 
         /// <summary>Takes the object, a root, out of the scene: a prefab that only its clones bring in.</summary>
@@ -55,14 +50,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
-            {
-                if (!b.started)
-                {
-                    b.started = true;
-                    Send(b, "Start");
-                }
-            }
+            StartNew();
             foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 Send(b, "Update");
@@ -93,6 +81,19 @@ namespace UnityEngine
             if (pendingscene >= 0)
             {
                 Load(pendingscene);
+            }
+        }
+
+        // Start, once, for every behaviour that has not had it
+        private static void StartNew()
+        {
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
+            {
+                if (!b.started)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
             }
         }
 

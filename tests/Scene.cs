@@ -14,18 +14,15 @@ public static class Scene
     public static TurnManager turns => Game.Find<TurnManager>();
     public static LevelProperties level => Game.Find<LevelProperties>();
 
-    // runs the commands and returns what example/ printed
-    public static string Play(params string[] commands)
+    // returns what the action printed
+    private static string Capture(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            foreach (string command in commands)
-            {
-                Game.Command(command);
-            }
+            action();
         }
         finally
         {
@@ -34,13 +31,16 @@ public static class Scene
         return output.ToString();
     }
 
+    // runs the commands and returns what example/ printed
+    public static string Play(params string[] commands)
+    {
+        return Capture(() => Array.ForEach(commands, Game.Command));
+    }
+
     // starts the level and places the three figures on the cells given as "x y"
     public static void Start(int levelnumber, int seed, params string[] cells)
     {
-        TextWriter console = Console.Out;
-        Console.SetOut(TextWriter.Null);
-        Game.Begin(levelnumber, seed);
-        Console.SetOut(console);
+        Capture(() => Game.Begin(levelnumber, seed));
         Play(cells.Select(c => "click " + c).ToArray());
     }
 
