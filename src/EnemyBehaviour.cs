@@ -162,6 +162,10 @@ public class EnemyBehaviour : MonoBehaviour
                     }
                     yield return new WaitForSeconds(1f);
                 }
+                // the last step may bring a target in reach
+                if(props.movesleft==0){
+                    attackpossibletarget(allfigs[i]);
+                }
             }
         }
         // Announce count comes from next round's entry, clamped to the last entry so later rounds

@@ -53,8 +53,11 @@ public enum AbilityEnergy
     Lightning = 2,
     Strike = 2,
     Explosion = 2,
+    Spear = 2,
     Sense = 2,
+    Net = 2,
     Bow = 2,
+    Wind = 2,
 }
 
 // energy of an ability in the second slot
@@ -64,6 +67,9 @@ public enum AbilityEnergyList
     Lightning = 5,
     Strike = 5,
     Explosion = 5,
+    Spear = 5,
     Sense = 5,
+    Net = 5,
     Bow = 5,
+    Wind = 5,
 }

@@ -129,7 +129,7 @@ public class FigureActions : MonoBehaviour
         GameObject newfigure = spawnplayer.instantiatefigure(); // create a new figure
         FigureAttributeScript fprops = newfigure.GetComponent<FigureAttributeScript>();
         setposition(newfigure, x, y); // set figure to selected field
-        selectedObject = figure1; // select the new created figure
+        selectedObject = figure1; // select figure1, which takes the next figure's data below
         // istileavailable refuses every map value listed here for this figure.
         fprops.tilemoves = new List<int>() { (int)MyMap.gridty.mountain, (int)MyMap.gridty.water, (int)MyMap.gridty.mainhouse }; // set the tiles where the figure cannot move
         if (i == 1) // player 1
@@ -448,7 +448,8 @@ public class FigureActions : MonoBehaviour
                     // Reached only when the push tile is water on the grid. Player figures list
                     // water in tilemoves, so istileavailable rejects it and the water test happens
                     // here.
-                    Destroy(figures[i]);
+                    figures[i].GetComponent<FigureAttributeScript>().health = 0;
+                    isdead(figures[i]);
                 }
                 else // otherwise the figure gets the given damage directly
                 {
@@ -761,6 +762,11 @@ public class FigureActions : MonoBehaviour
                                 }
                             }
                         }
+                        if (fprops.player) // player uses energy
+                            turnmanager.energy -=
+                                fprops.abilities[0] == a
+                                    ? (int)AbilityEnergy.Spear
+                                    : (int)AbilityEnergyList.Spear;
                         break;
                     case (int)Ability.Sense: // sense figure
                         // This is the offset from the target back to the attacker. When the target
@@ -774,7 +780,7 @@ public class FigureActions : MonoBehaviour
                         List<GameObject> markedFigures = new List<GameObject>(); // make a list with every figure around
                         for (int i = 0; i < figures.Length; i++)
                         {
-                            if (figures[i].name != "Figur1") // only for enemy figures
+                            if (!figures[i].GetComponent<FigureAttributeScript>().player) // only for enemy figures
                             {
                                 // mark positions left and right to the selected field
                                 if (
@@ -834,7 +840,11 @@ public class FigureActions : MonoBehaviour
                                     .nextactive = false; // set the movestatus to false, figure has to skip his move
                             }
                         }
-
+                        if (fprops.player) // player uses energy
+                            turnmanager.energy -=
+                                fprops.abilities[0] == a
+                                    ? (int)AbilityEnergy.Net
+                                    : (int)AbilityEnergyList.Net;
                         break;
                     case (int)Ability.Bow: // pfeil und bogen
                         damagefigure(x, y, (int)AbilityStrength.Bow, false);
@@ -858,6 +868,7 @@ public class FigureActions : MonoBehaviour
                                 if (preFigure != null) // if the position is a rock or house, the figure gets damage
                                 {
                                     damagefigure(preFigure, (int)AbilityStrength.Wind, false);
+                                    preFigure = null; // damaged once, not again after the loop
                                 }
                                 break;
                             }
@@ -891,6 +902,7 @@ public class FigureActions : MonoBehaviour
                                 if (preFigure != null)
                                 {
                                     damagefigure(preFigure, (int)AbilityStrength.Wind, false);
+                                    preFigure = null;
                                 }
                                 break;
                             }
@@ -923,6 +935,7 @@ public class FigureActions : MonoBehaviour
                                 if (preFigure != null)
                                 {
                                     damagefigure(preFigure, (int)AbilityStrength.Wind, false);
+                                    preFigure = null;
                                     Debug.Log("Schaden oben1");
                                 }
                                 break;
@@ -956,6 +969,7 @@ public class FigureActions : MonoBehaviour
                                 if (preFigure != null)
                                 {
                                     damagefigure(preFigure, (int)AbilityStrength.Wind, false);
+                                    preFigure = null;
                                 }
                                 break;
                             }
@@ -979,6 +993,11 @@ public class FigureActions : MonoBehaviour
                         {
                             damagefigure(preFigure, (int)AbilityStrength.Wind, false);
                         }
+                        if (fprops.player) // player uses energy
+                            turnmanager.energy -=
+                                fprops.abilities[0] == a
+                                    ? (int)AbilityEnergy.Wind
+                                    : (int)AbilityEnergyList.Wind;
                         break;
                     default:
                         break;

@@ -41,6 +41,7 @@ public class EnemyTurnTests
         Assert.Contains("target: -", Play("click 0 0"));
         Play("player 2", "ability 2", "click 5 3");
         Assert.False(FigureAt(5, 3).GetComponent<EnemyNextMove>().nextactive);
+        Assert.Equal(5, turns.energy);
         Assert.Contains("target: -", Play("click 5 3"));
     }
 

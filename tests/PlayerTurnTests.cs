@@ -116,6 +116,7 @@ public class PlayerTurnTests
         Ready(1, "4 2", "3 2", "8 8"); // water behind
         Play("player 1", "ability 1", "click 3 2");
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Figure").Length);
+        Assert.Equal(2, actions.playersleft);
 
         Ready(1, "5 8", "4 8", "8 0"); // a mountain behind
         Play("player 1", "ability 1", "click 4 8");
@@ -156,21 +157,27 @@ public class PlayerTurnTests
         Assert.Equal(85, Props(Player(1)).health);
         AssertAt(Player(1), 4, 0);
         Assert.Equal(100, Props(Player(2)).health);
+        Assert.Equal(5, turns.energy);
     }
 
     [Fact]
-    public void SenseHitsTheTargetAndTheTilesBesideItMoreForEachFigure()
+    public void SenseHitsTheEnemiesOnTheTargetAndBesideItMoreForEachEnemy()
     {
-        Ready(2, "4 3", "3 3", "4 4");
+        Start(2, 3, "4 5", "3 6", "0 0");
+        Play("end");
+        GameObject[] enemies = Enemies();
+        actions.setposition(Player(2), 3, 3);
+        actions.setposition(Player(1), 4, 4);
+        actions.setposition(enemies[0], 4, 3);
+        actions.setposition(enemies[1], 4, 2);
         Play("player 2", "ability 1", "click 4 3");
-        Assert.Equal(80, Props(Player(1)).health);
-        Assert.Equal(80, Props(Player(3)).health);
-        Assert.Equal(100, Props(Player(2)).health);
+        Assert.All(enemies, e => Assert.Equal(20, Props(e).health));
+        Assert.Equal(100, Props(Player(1)).health);
         Assert.Equal(8, turns.energy);
     }
 
     [Fact]
-    public void WindGustCarriesTheFirstFigureEachWayToTheEdgeThenDamagesIt()
+    public void WindGustCarriesTheFirstFigureEachWayToTheEdgeOrAnObstacleThenDamagesIt()
     {
         Ready(1, "2 0", "0 0", "0 3");
         Play("player 2", "ability 2");
@@ -179,6 +186,12 @@ public class PlayerTurnTests
         Assert.Equal(85, Props(Player(1)).health);
         Assert.Equal(85, Props(Player(3)).health);
         Assert.Equal(100, Props(Player(2)).health);
+        Assert.Equal(5, turns.energy);
+
+        Ready(1, "1 4", "0 4", "8 8"); // the main house stops it
+        Play("player 2", "ability 2");
+        AssertAt(Player(1), 3, 4);
+        Assert.Equal(85, Props(Player(1)).health);
     }
 
     [Fact]
