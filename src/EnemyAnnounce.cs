@@ -49,8 +49,8 @@ public class EnemyAnnounce : MonoBehaviour
                     }
                 }
             }
-            // Map values 1, 2, 4 and 5 are excluded from spawning.
-            if(figureactions.levelprops.map[x,y]!=1 && figureactions.levelprops.map[x,y]!=2 && figureactions.levelprops.map[x,y]!=4 && figureactions.levelprops.map[x,y]!=5){
+            // Mountains, water, houses and the main house are excluded from spawning.
+            if(figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.mountain && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.water && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.house && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.mainhouse){
                 break;
             }
             nan:;

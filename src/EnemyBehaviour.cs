@@ -55,7 +55,7 @@ public class EnemyBehaviour : MonoBehaviour
                 GameObject newfig = spawnenemy.instantiatefigure();
                 newfig.name = "Enemy";
                 FigureAttributeScript props = newfig.GetComponent<FigureAttributeScript>();
-                props.tilemoves = new List<int>{1,2,5};
+                props.tilemoves = new List<int>{(int)MyMap.gridty.mountain,(int)MyMap.gridty.water,(int)MyMap.gridty.mainhouse};
                 // Random.Range with ints excludes the upper bound, so type is only ever 1 or 2;
                 // the type 3 and fallback branches are never taken here.
                 int type = Random.Range(1,3);

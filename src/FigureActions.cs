@@ -111,16 +111,16 @@ public class FigureActions : MonoBehaviour
     }
 
     /// <summary>
-    /// i is the placement number, 1 to 3. Map values 1, 2 and 5 reject the tile without advancing
-    /// placement.
+    /// i is the placement number, 1 to 3. Mountains, water and the main house reject the tile
+    /// without advancing placement.
     /// </summary>
     public void createfigure(int i, int x, int y)
     {
         // checks the position of the figure
         if (
-            levelprops.map[x, y] == 1
-            || levelprops.map[x, y] == 2
-            || levelprops.map[x, y] == 5
+            levelprops.map[x, y] == (int)MyMap.gridty.mountain
+            || levelprops.map[x, y] == (int)MyMap.gridty.water
+            || levelprops.map[x, y] == (int)MyMap.gridty.mainhouse
         ) // rock, water or main house
         {
             turnmanager.actiondisplay.text = "Select valid field: ";
@@ -172,7 +172,7 @@ public class FigureActions : MonoBehaviour
             newfigure.name = levelprops.playernames[2]; // name
             fig1props.index = -1; // index
 
-            focusg(newfigure, 1);
+            focusg(newfigure, (int)Clicktypes.Figure);
             // Untagging removes figure1 from every later FindGameObjectsWithTag("Figure") search.
             figure1.tag = "Untagged"; // create a normal figure
         }
@@ -319,8 +319,8 @@ public class FigureActions : MonoBehaviour
     public void focusg(GameObject g, int type) // focus a selected gameObject g
     {
         selectedObject = g;
-        // Only type 1 recolours the player buttons, and only for player figures.
-        if (type == 1 && selectedObject.GetComponent<FigureAttributeScript>().player) // also set selectionfield for type 1 and a player figure
+        // Only a figure click recolours the player buttons, and only for player figures.
+        if (type == (int)Clicktypes.Figure && selectedObject.GetComponent<FigureAttributeScript>().player) // also set selectionfield for a clicked player figure
         {
             inputsystem.setplayerselectioncolor(
                 selectedObject.GetComponent<FigureAttributeScript>().index + 1
@@ -344,7 +344,7 @@ public class FigureActions : MonoBehaviour
             return; // outside the grid
         }
         // reduce life of figure / house a damage
-        if (levelprops.map[x, y] == 5)
+        if (levelprops.map[x, y] == (int)MyMap.gridty.mainhouse)
         {
             // mainhouseinfo[2] is the main house's health. At zero or below, the result scene
             // loads.
@@ -354,7 +354,7 @@ public class FigureActions : MonoBehaviour
                 GameResult.LoadGameEnd();
             }
         }
-        else if (levelprops.map[x, y] == 4)
+        else if (levelprops.map[x, y] == (int)MyMap.gridty.house)
         {
             for (int i = 0; i < levelprops.houses.Count; i++)
             {
@@ -384,9 +384,9 @@ public class FigureActions : MonoBehaviour
                 && gridvalue(figures[i].transform.position)[1] == y
             ) // find figure with used tile position
             {
-                // Indirect hits on tile value 3 deal half damage with integer division, so 5
+                // Indirect hits on a rock tile deal half damage with integer division, so 5
                 // becomes 2. Direct hits always deal full damage.
-                if (!direct && levelprops.map[x, y] == 3) // hit rock, indirect hit -> half the damage
+                if (!direct && levelprops.map[x, y] == (int)MyMap.gridty.rock) // hit rock, indirect hit -> half the damage
                 {
                     figures[i].GetComponent<FigureAttributeScript>().health -= damage / 2;
                 }
@@ -726,11 +726,11 @@ public class FigureActions : MonoBehaviour
                             {
                                 break;
                             }
-                            // Only map values 1 and 5 stop the javelin; every other tile lets it
-                            // pass.
+                            // Only mountains and the main house stop the javelin; every other tile
+                            // lets it pass.
                             if (
-                                levelprops.map[offsetx, offsety] == 1
-                                || levelprops.map[offsetx, offsety] == 5
+                                levelprops.map[offsetx, offsety] == (int)MyMap.gridty.mountain
+                                || levelprops.map[offsetx, offsety] == (int)MyMap.gridty.mainhouse
                             ) // position is a mountain or house -> stop
                             {
                                 break;
@@ -858,12 +858,12 @@ public class FigureActions : MonoBehaviour
 
                         // Each of the four scans starts beside (x, y); startability passes the
                         // caster's own tile, so the caster is never carried. The first figure met
-                        // is carried to each further tile until the grid edge or a tile of value 1
-                        // or 5, then damaged. Figures further along that line are not picked up.
+                        // is carried to each further tile until the grid edge, a mountain or the
+                        // main house, then damaged. Figures further along that line are not picked up.
                         GameObject preFigure = null; // store the first figure in a row
                         for (int i = x + 1; i < gridmanager.gridwidth; i++) // start form attacked figure and go right
                         {
-                            if (levelprops.map[i, y] == 1 || levelprops.map[i, y] == 5)
+                            if (levelprops.map[i, y] == (int)MyMap.gridty.mountain || levelprops.map[i, y] == (int)MyMap.gridty.mainhouse)
                             {
                                 if (preFigure != null) // if the position is a rock or house, the figure gets damage
                                 {
@@ -897,7 +897,7 @@ public class FigureActions : MonoBehaviour
                         preFigure = null;
                         for (int i = x - 1; i >= 0; i--) // do the same for left direction
                         {
-                            if (levelprops.map[i, y] == 1 || levelprops.map[i, y] == 5)
+                            if (levelprops.map[i, y] == (int)MyMap.gridty.mountain || levelprops.map[i, y] == (int)MyMap.gridty.mainhouse)
                             {
                                 if (preFigure != null)
                                 {
@@ -930,7 +930,7 @@ public class FigureActions : MonoBehaviour
                         preFigure = null;
                         for (int i = y + 1; i < gridmanager.gridheight; i++) // do the same for up direction
                         {
-                            if (levelprops.map[x, i] == 1 || levelprops.map[x, i] == 5)
+                            if (levelprops.map[x, i] == (int)MyMap.gridty.mountain || levelprops.map[x, i] == (int)MyMap.gridty.mainhouse)
                             {
                                 if (preFigure != null)
                                 {
@@ -964,7 +964,7 @@ public class FigureActions : MonoBehaviour
 
                         for (int i = y - 1; i >= 0; i--) // do the same for down direction
                         {
-                            if (levelprops.map[x, i] == 1 || levelprops.map[x, i] == 5)
+                            if (levelprops.map[x, i] == (int)MyMap.gridty.mountain || levelprops.map[x, i] == (int)MyMap.gridty.mainhouse)
                             {
                                 if (preFigure != null)
                                 {
