@@ -24,7 +24,6 @@ public class EnemyAnnounce : MonoBehaviour
     /// </summary>
     public void newannounce(){
         GameObject[] exclamations = GameObject.FindGameObjectsWithTag("Exclamation");
-        GameObject[] allfigs = GameObject.FindGameObjectsWithTag("Figure");
         int x = 0;
         int y = 0;
         // Loops until a free tile is found; if every edge tile is taken or excluded, this never

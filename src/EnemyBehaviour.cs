@@ -149,14 +149,14 @@ public class EnemyBehaviour : MonoBehaviour
                 while(props.movesleft>0){
                     if(attackpossibletarget(allfigs[i])){
                         break;
-                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0]+(int)System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),figureactions.gridvalue(allfigs[i].transform.position)[1]})){
-                        moveenemy(allfigs[i],(int)System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),0);
-                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0],figureactions.gridvalue(allfigs[i].transform.position)[1]+(int)System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1])})){
-                        moveenemy(allfigs[i],0,(int)System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1]));
-                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0]-(int)System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),figureactions.gridvalue(allfigs[i].transform.position)[1]})){
-                        moveenemy(allfigs[i],-(int)System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),0);
-                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0],figureactions.gridvalue(allfigs[i].transform.position)[1]-(int)System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1])})){
-                        moveenemy(allfigs[i],0,-(int)System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1]));
+                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0]+System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),figureactions.gridvalue(allfigs[i].transform.position)[1]})){
+                        moveenemy(allfigs[i],System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),0);
+                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0],figureactions.gridvalue(allfigs[i].transform.position)[1]+System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1])})){
+                        moveenemy(allfigs[i],0,System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1]));
+                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0]-System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),figureactions.gridvalue(allfigs[i].transform.position)[1]})){
+                        moveenemy(allfigs[i],-System.Math.Sign(turnmanager.level.mainhouseinfo[0]-figureactions.gridvalue(allfigs[i].transform.position)[0]),0);
+                    }else if(figureactions.istileavailable(allfigs[i],new int[]{figureactions.gridvalue(allfigs[i].transform.position)[0],figureactions.gridvalue(allfigs[i].transform.position)[1]-System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1])})){
+                        moveenemy(allfigs[i],0,-System.Math.Sign(turnmanager.level.mainhouseinfo[1]-figureactions.gridvalue(allfigs[i].transform.position)[1]));
                     }else{
                         break;
                     }

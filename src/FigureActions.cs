@@ -284,7 +284,7 @@ public class FigureActions : MonoBehaviour
         // setposition puts a figure about half a tile above its row's lower edge, so this gives
         // roughly j + 0.5 before the cast, and truncation lands on row j. Example: row 3 yields
         // about 3.5, which casts to 3.
-        gridvalue[1] = (int)(pixel.y / (gridmanager.distance * gridmanager.hs) - gridmanager.bottomoffset / gridmanager.distance - 0); // calculate values for positions
+        gridvalue[1] = (int)(pixel.y / (gridmanager.distance * gridmanager.hs) - gridmanager.bottomoffset / gridmanager.distance); // calculate values for positions
         return gridvalue;
     }
 
