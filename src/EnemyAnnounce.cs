@@ -44,7 +44,7 @@ public class EnemyAnnounce : MonoBehaviour
             for(int i=0;i<exclamations.Length;i++){
                 if(figureactions.gridvalue(exclamations[i].transform.position)[0]==x){
                     if(y==figureactions.gridvalue(exclamations[i].transform.position)[1]){
-                        goto nan;
+                        goto nexttile;
                     }
                 }
             }
@@ -52,7 +52,7 @@ public class EnemyAnnounce : MonoBehaviour
             if(figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.mountain && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.water && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.house && figureactions.levelprops.map[x,y]!=(int)MyMap.gridty.mainhouse){
                 break;
             }
-            nan:;
+            nexttile:;
         }
         GameObject newex = Instantiate(exclam,this.transform);
         figureactions.setposition(newex,x,y);

@@ -117,15 +117,15 @@ public class EnemyBehaviour : MonoBehaviour
             }
         }
         for(int i=0;i<order.Count;i++){
-                EnemyNextMove ab = order[i].GetComponent<EnemyNextMove>();
+                EnemyNextMove nextmove = order[i].GetComponent<EnemyNextMove>();
                 FigureAttributeScript props = order[i].GetComponent<FigureAttributeScript>();
-                if(ab.nextactive){
+                if(nextmove.nextactive){
                     if(props.figuretype==1){
                         // The target is re-anchored to the enemy's current tile: the planned
                         // offset (target minus initial) is added to where it stands now.
-                        figureactions.useability(order[i],1,(figureactions.gridvalue(order[i].transform.position)[0])-ab.initialx+ab.targetgridx,(figureactions.gridvalue(order[i].transform.position)[1])-ab.initialy+ab.targetgridy);
+                        figureactions.useability(order[i],1,(figureactions.gridvalue(order[i].transform.position)[0])-nextmove.initialx+nextmove.targetgridx,(figureactions.gridvalue(order[i].transform.position)[1])-nextmove.initialy+nextmove.targetgridy);
                     }else if(props.figuretype==2){
-                        figureactions.useability(order[i],8,(figureactions.gridvalue(order[i].transform.position)[0])-ab.initialx+ab.targetgridx,(figureactions.gridvalue(order[i].transform.position)[1])-ab.initialy+ab.targetgridy);
+                        figureactions.useability(order[i],8,(figureactions.gridvalue(order[i].transform.position)[0])-nextmove.initialx+nextmove.targetgridx,(figureactions.gridvalue(order[i].transform.position)[1])-nextmove.initialy+nextmove.targetgridy);
                     }
                     yield return new WaitForSeconds(1f);
                 }
@@ -142,9 +142,9 @@ public class EnemyBehaviour : MonoBehaviour
         GameObject[] allfigs = GameObject.FindGameObjectsWithTag("Figure");
         for(int i=0;i<allfigs.Length;i++){
             if(!allfigs[i].GetComponent<FigureAttributeScript>().player){
-                EnemyNextMove ab = allfigs[i].GetComponent<EnemyNextMove>();
+                EnemyNextMove nextmove = allfigs[i].GetComponent<EnemyNextMove>();
                 FigureAttributeScript props = allfigs[i].GetComponent<FigureAttributeScript>();
-                ab.nextactive = false;
+                nextmove.nextactive = false;
                 props.movesleft = props.moverange;
                 while(props.movesleft>0){
                     if(attackpossibletarget(allfigs[i])){
@@ -182,35 +182,35 @@ public class EnemyBehaviour : MonoBehaviour
     /// then other houses, then player figures. Leaves nextactive true only when a target is found.
     /// </summary>
     public bool attackpossibletarget(GameObject enemy){
-        EnemyNextMove ab = enemy.GetComponent<EnemyNextMove>();
+        EnemyNextMove nextmove = enemy.GetComponent<EnemyNextMove>();
         FigureAttributeScript props = enemy.GetComponent<FigureAttributeScript>();
-        ab.nextactive = true;
-        ab.initialx = figureactions.gridvalue(enemy.transform.position)[0];
-        ab.initialy = figureactions.gridvalue(enemy.transform.position)[1];
+        nextmove.nextactive = true;
+        nextmove.initialx = figureactions.gridvalue(enemy.transform.position)[0];
+        nextmove.initialy = figureactions.gridvalue(enemy.transform.position)[1];
         GameObject[] allfigs = GameObject.FindGameObjectsWithTag("Figure");
         List<int[]> allhouses = figureactions.levelprops.houses;
         if(figureactions.tilevalidforability(enemy,props.abilities[0],figureactions.levelprops.mainhouseinfo[0],figureactions.levelprops.mainhouseinfo[1])){
-            ab.targetgridx = figureactions.levelprops.mainhouseinfo[0];
-            ab.targetgridy = figureactions.levelprops.mainhouseinfo[1];
+            nextmove.targetgridx = figureactions.levelprops.mainhouseinfo[0];
+            nextmove.targetgridy = figureactions.levelprops.mainhouseinfo[1];
             return true;
         }
         for(int i=0;i<allhouses.Count;i++){
             if(figureactions.tilevalidforability(enemy,props.abilities[0],allhouses[i][0],allhouses[i][1])){
-                ab.targetgridx = allhouses[i][0];
-                ab.targetgridy = allhouses[i][1];
+                nextmove.targetgridx = allhouses[i][0];
+                nextmove.targetgridy = allhouses[i][1];
                 return true;
             }
         }
         for(int i=0;i<allfigs.Length;i++){
             if(allfigs[i].GetComponent<FigureAttributeScript>().player){
                 if(figureactions.tilevalidforability(enemy,props.abilities[0],figureactions.gridvalue(allfigs[i].transform.position)[0],figureactions.gridvalue(allfigs[i].transform.position)[1])){
-                    ab.targetgridx = figureactions.gridvalue(allfigs[i].transform.position)[0];
-                    ab.targetgridy = figureactions.gridvalue(allfigs[i].transform.position)[1];
+                    nextmove.targetgridx = figureactions.gridvalue(allfigs[i].transform.position)[0];
+                    nextmove.targetgridy = figureactions.gridvalue(allfigs[i].transform.position)[1];
                     return true;
                 }
             }
         }
-        ab.nextactive = false;
+        nextmove.nextactive = false;
         return false;
     }
 

@@ -20,12 +20,12 @@ public class ShowEnemyAction : MonoBehaviour
 
     public void showaction(GameObject enemy) // show the symbol if the enemy plans an attack
     {
-        EnemyNextMove ab = enemy.GetComponent<EnemyNextMove>();
-        if (ab.nextactive)
+        EnemyNextMove nextmove = enemy.GetComponent<EnemyNextMove>();
+        if (nextmove.nextactive)
         {
             // the plan is carried out from the enemy's tile, as in EnemyBehaviour.waitedexecuteactions
             int[] pos = figureactions.gridvalue(enemy.transform.position);
-            figureactions.setposition(symbol, pos[0] - ab.initialx + ab.targetgridx, pos[1] - ab.initialy + ab.targetgridy);
+            figureactions.setposition(symbol, pos[0] - nextmove.initialx + nextmove.targetgridx, pos[1] - nextmove.initialy + nextmove.targetgridy);
             symbol.SetActive(true);
         }
     }
